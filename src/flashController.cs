@@ -8,7 +8,7 @@ public class flashController : MonoBehaviour {
 
     void Start () {
         _cont = Camera.main.GetComponent<gameController>();
-		if(PlayerPrefs.HasKey(transform.gameObject.name + SceneManager.GetActiveScene()) && PlayerPrefs.GetInt(transform.gameObject.name + SceneManager.GetActiveScene()) == 1) {
+		if(PlayerPrefs.HasKey(transform.gameObject.name + SceneManager.GetActiveScene().name) && PlayerPrefs.GetInt(transform.gameObject.name + SceneManager.GetActiveScene().name) == 1) {
 			Destroy(this.gameObject);
 		}
 	}
@@ -16,7 +16,7 @@ public class flashController : MonoBehaviour {
 		if(destroyed) {
             PlaySound.SoundPlay(_cont.flashCollected, 0.7f, false, 0, 40, transform.position);
             PlayerPrefs.SetInt("flash", PlayerPrefs.GetInt("flash") + 1);
-			PlayerPrefs.SetInt(transform.gameObject.name + SceneManager.GetActiveScene(), 1);
+			PlayerPrefs.SetInt(transform.gameObject.name + SceneManager.GetActiveScene().name, 1);
 			Destroy(this.gameObject);
 		}
 	}

@@ -694,6 +694,9 @@ public class gameController : MonoBehaviour {
 
 	public void changeHanding()
 	{
+		if(leftHandSystem == 1){leftHandSystem = 0;}
+		else{leftHandSystem = 1;}
+		PlayerPrefs.SetInt("leftHandSystem", leftHandSystem);
 	}
 
 	public IEnumerator takeTimerChangeCars()

@@ -1,0 +1,3 @@
+/// <summary>The steering wheel of the right-hand controls (leftHandSystem 0).</summary>
+public class steeringWheelUIRight : steeringWheelUI {
+}
