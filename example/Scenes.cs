@@ -145,7 +145,7 @@ public static class Scenes {
 		c.carForwardWheels = new[] { Make (colour + "CarWheelL", car.transform).transform, Make (colour + "CarWheelR", car.transform).transform };
 		c.smokePart = Make (colour + "CarSmoke", car.transform);
 		emergencyGang gang = Add<emergencyGang> (colour + "CarLights", car.transform);
-		gang.lights = new[] { Make (colour + "CarLight0", gang.transform), Make (colour + "CarLight1", gang.transform) };
+		gang.lights = new[] { Make (colour + "CarLight0", gang.transform, "Untagged", false), Make (colour + "CarLight1", gang.transform, "Untagged", false) };
 		c.emergencyGang = gang.gameObject;
 		// The collider that the parking place's secondary colliders know by the car's colour.
 		Make (colour + "CarMark", car.transform, colour).AddComponent<BoxCollider> ();

@@ -51,7 +51,7 @@ namespace UnityEngine
 
 		public static void Quit () => Send ("OnApplicationQuit");
 
-		static IEnumerable<MonoBehaviour> Behaviours () => objects.ToArray ().SelectMany (g => g.GetComponents ()).OfType<MonoBehaviour> ().ToArray ().Where (b => b.isActiveAndEnabled);
+		static IEnumerable<MonoBehaviour> Behaviours () => objects.SelectMany (g => g.GetComponents ()).OfType<MonoBehaviour> ().ToArray ().Where (b => b.isActiveAndEnabled);
 
 		static void Send (string methodName)
 		{

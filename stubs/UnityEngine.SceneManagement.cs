@@ -21,16 +21,16 @@ namespace UnityEngine.SceneManagement
 
 		public static Scene GetActiveScene () => _active;
 
-		public static void LoadScene (int sceneBuildIndex)
+		public static void LoadScene (int sceneBuildIndex) => LoadScene (sceneBuildIndex >= 0 && sceneBuildIndex < buildList.Count ? buildList[sceneBuildIndex] : "#" + sceneBuildIndex);
+
+		public static void LoadScene (string sceneName)
 		{
-			if (sceneBuildIndex < 0 || sceneBuildIndex >= buildList.Count) {
-				Console.WriteLine ("Scene " + sceneBuildIndex + " couldn't be loaded: it is not in the build");
+			if (buildList.Contains (sceneName)) {
+				_pending = buildList.IndexOf (sceneName);
 			} else {
-				_pending = sceneBuildIndex;
+				Console.WriteLine ("Scene '" + sceneName + "' couldn't be loaded: it is not in the build");
 			}
 		}
-
-		public static void LoadScene (string sceneName) => LoadScene (buildList.IndexOf (sceneName));
 
 		internal static void Apply ()
 		{

@@ -155,6 +155,7 @@ public class JobTests {
 		Assert.False (Get<Button> ("flashButton").interactable);
 		Play ("frames 700");
 		Assert.Equal ("00:20", Get<Text> ("timer").text);
+		Assert.NotEqual (1, Get<Text> ("timer").color.a);
 		Play ("frames 100");
 		Assert.Equal ("00:19", Get<Text> ("timer").text);
 		Assert.True (Get<Button> ("flashButton").interactable);
