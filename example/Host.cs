@@ -120,10 +120,7 @@ public static class Host {
 			PropertyInfo property = c.GetType ().GetProperty (member);
 			Type type = field?.FieldType ?? (property?.CanWrite == true ? property.PropertyType : null);
 			if (type != null) {
-				object v = type == typeof (Vector3) ? Vector (value)
-					: type == typeof (Transform) ? Find (value).transform
-					: type.IsEnum ? Enum.Parse (type, value)
-					: Convert.ChangeType (value, type, CultureInfo.InvariantCulture);
+				object v = type == typeof (Vector3) ? Vector (value) : Convert.ChangeType (value, type, CultureInfo.InvariantCulture);
 				field?.SetValue (c, v);
 				property?.SetValue (c, v);
 				return "";

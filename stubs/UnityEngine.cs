@@ -22,7 +22,7 @@ namespace UnityEngine
 			}
 		}
 
-		public static void DontDestroyOnLoad (Object target) => ((target as Component)?.gameObject ?? (GameObject)target).keep = true;
+		public static void DontDestroyOnLoad (Object target) => ((GameObject)target).keep = true;
 	}
 
 	public class GameObject : Object
