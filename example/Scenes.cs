@@ -197,7 +197,7 @@ public static class Scenes {
 	}
 
 	static AudioClip Clip (string name) {
-		return new AudioClip { name = name };
+		return new AudioClip { name = name, length = 1 };
 	}
 
 	static GameObject Make (string name, Transform parent = null, string tag = "Untagged", bool active = true) {

@@ -17,5 +17,6 @@ public class PlaySound : MonoBehaviour {
 		audio.maxDistance = maxDistance;
 		audio.rolloffMode = AudioRolloffMode.Linear;
 		audio.Play ();
+		if (!loop) Destroy (g, sound.length);
 	}
 }

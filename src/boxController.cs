@@ -49,13 +49,13 @@ public class boxController : MonoBehaviour {
 	    if (type == ComponentType.controller) {
 
 			if (!_levelSet.boxGameAlternativeVariant) {
-				// An interval is reached once minutes and seconds are both at or below its values;
+				// An interval is reached once the time left is at or below its minutes and seconds;
 				// the flags are never cleared.
-				if(_levelSet.minutes<=_levelSet.firstIntervalMinutes && _levelSet.seconds<=_levelSet.firstIntervalSeconds){
+				if(_levelSet.minutes*60+_levelSet.seconds<=_levelSet.firstIntervalMinutes*60+_levelSet.firstIntervalSeconds){
 					firstIntervalReached=true;
 				}
 
-				if(_levelSet.minutes<=_levelSet.secondIntervalMinutes && _levelSet.seconds<=_levelSet.secondIntervalSeconds){
+				if(_levelSet.minutes*60+_levelSet.seconds<=_levelSet.secondIntervalMinutes*60+_levelSet.secondIntervalSeconds){
 					secondIntervalReached=true;
 				}
 

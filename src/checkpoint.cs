@@ -24,7 +24,7 @@ public class checkpoint : MonoBehaviour {
             other.GetComponent<Rigidbody>().isKinematic = true;
             _controller.parkedCars += 1;
             if(_controller.levelEnd == false && _controller.levelLose == false && _controller.parkedCars != _controller.cars.Length) {
-                _controller.StartCoroutine(_controller.takeTimerChangeCars());
+                _controller.changeCarsTimer = _controller.StartCoroutine(_controller.takeTimerChangeCars());
             }
             this.gameObject.SetActive(false);
         }

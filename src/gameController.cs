@@ -57,6 +57,7 @@ public class gameController : MonoBehaviour {
 
 	public bool levelEnd;
 	[HideInInspector]public bool levelLose;
+	[HideInInspector]public Coroutine changeCarsTimer;
 	[HideInInspector]public bool title;
 
 	private GameObject music;
@@ -548,7 +549,7 @@ public class gameController : MonoBehaviour {
 		t_lose.SetActive(true);
 		levelLose = true;
 		DeactivateAllCars();
-		StopCoroutine(takeTimerChangeCars());
+		if(changeCarsTimer != null){StopCoroutine(changeCarsTimer);}
 	}
 
 	public void Restart()
@@ -718,7 +719,7 @@ public class gameController : MonoBehaviour {
 		ChangeCarAfterCheckpoint();
 		t_changeCarTimer.enabled = false;
 		changeCarTimerImage.SetActive(false);
-		if(_levelSet.type == LevelSettings.ComponentType.timeGame || _levelSet.type == LevelSettings.ComponentType.boxGame){timeGo = true;}
+		if((_levelSet.type == LevelSettings.ComponentType.timeGame || _levelSet.type == LevelSettings.ComponentType.boxGame) && !paused){timeGo = true;}
 	}
 
 	IEnumerator takeTimeOut()

@@ -13,12 +13,14 @@ namespace UnityEngine
 		public const float step = 0.02f;
 		public static readonly List<GameObject> objects = new List<GameObject> ();
 		internal static readonly List<Coroutine> routines = new List<Coroutine> ();
+		internal static readonly List<(float time, Object obj)> destroyAt = new List<(float, Object)> ();
 		internal static int frame;
 
 		public static void Reset ()
 		{
 			objects.Clear ();
 			routines.Clear ();
+			destroyAt.Clear ();
 			PlayerPrefs.DeleteAll ();
 			frame = 0;
 			Time.time = 0;
@@ -45,6 +47,10 @@ namespace UnityEngine
 				} else if (c.frame < frame && Time.time >= c.wakeAt) {
 					c.Step ();
 				}
+			}
+			foreach (var d in destroyAt.Where (d => Time.time >= d.time).ToArray ()) {
+				destroyAt.Remove (d);
+				Object.Destroy (d.obj);
 			}
 			Input.keyUp = null;
 		}

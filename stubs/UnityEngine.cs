@@ -22,6 +22,8 @@ namespace UnityEngine
 			}
 		}
 
+		public static void Destroy (Object obj, float t) => Engine.destroyAt.Add ((Time.time + t, obj));
+
 		public static void DontDestroyOnLoad (Object target) => ((GameObject)target).keep = true;
 	}
 
@@ -115,7 +117,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		public void StopCoroutine (IEnumerator routine) => Engine.routines.RemoveAll (c => c.routine == routine);
+		public void StopCoroutine (Coroutine routine) => Engine.routines.Remove (routine);
 	}
 
 	public class Coroutine
@@ -176,7 +178,10 @@ namespace UnityEngine
 
 	public enum AudioRolloffMode { Logarithmic, Linear }
 
-	public class AudioClip : Object { }
+	public class AudioClip : Object
+	{
+		public float length;
+	}
 
 	public class AudioSource : Behaviour
 	{

@@ -122,6 +122,10 @@ public class JobTests {
 		Play ("load Level1", "click camera PlayerLose", "frames 1");
 		Assert.True (Obj ("loseText").activeSelf);
 		Assert.False (Get<carController> ("redCar").canUse);
+		Play ("load Level1");
+		Park ("red");
+		Play ("click camera PlayerLose", "frames 160");
+		Assert.Equal ("3", Get<Text> ("changeCarTimer").text);
 	}
 
 	[Fact]
@@ -147,6 +151,8 @@ public class JobTests {
 		Assert.Equal (1, PlayerPrefs.GetInt ("flash"));
 		Assert.Equal (1, Sounds ("flashCollected"));
 		Assert.Null (GameObject.Find ("flash"));
+		Play ("load Level1", "frames 1");
+		Assert.NotNull (GameObject.Find ("flash"));
 		Play ("load Level2", "frames 1");
 		Assert.Null (GameObject.Find ("flash"));
 		Play ("click camera UseFlash", "frames 1");
@@ -186,6 +192,11 @@ public class JobTests {
 		Assert.False (Obj ("pauseDialog").activeSelf || Obj ("MUSICMENU").activeSelf);
 		Assert.Equal (-1, Get<Camera> ("camera").cullingMask);
 		Assert.Equal ("00:18", Get<Text> ("timer").text);
+		Play ("load Level1", "frames 1", "set LevelSettings seconds 30");
+		Get<LevelSettings> ("LevelSettings").type = LevelSettings.ComponentType.timeGame;
+		Park ("red");
+		Play ("click camera Pause", "frames 300");
+		Assert.Equal ("00:30", Get<Text> ("timer").text);
 	}
 
 	[Fact]

@@ -80,6 +80,10 @@ public class RuleTests {
 		Assert.Equal (2, Game.starsCollected);
 		Assert.True (Game.levelEnd);
 
+		Play ("load Level3", "set LevelSettings boxGameAlternativeVariant false", "set LevelSettings seconds 45", "set LevelSettings firstIntervalMinutes 2",
+			"set LevelSettings firstIntervalSeconds 30", "enter box0 boxZone", "enter box1 boxZone", "enter box2 boxZone", "frames 1");
+		Assert.Equal (1, Game.starsCollected);
+
 		Play ("load Level3", "set LevelSettings boxGameAlternativeVariant false", "frames 3020");
 		Assert.True (Obj ("timeOutText").activeSelf && !Game.levelEnd);
 		Play ("frames 160");
