@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior (DisableTestParallelization = true)]
 
-// One test a job of jobs.md, played through the example host's scenes and the engine stand-in's loop.
+// One test a job of the game, played through the example host's scenes and the engine stand-in's loop.
 public class JobTests {
 
 	public JobTests () {
@@ -31,7 +31,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J01_DriveTheChosenCar () {
+	public void DriveTheChosenCar () {
 		Play ("load Level1", "click redCar AcceleratorOn", "frames 50");
 		carController car = Get<carController> ("redCar");
 		Assert.Equal (0.35f, car.carCurrentSpeed);
@@ -45,7 +45,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J02_SteerWithTheWheel () {
+	public void SteerWithTheWheel () {
 		Play ("load Level1", "mouse 150 240", "press", "frames 1", "mouse 250 150", "click redCar AcceleratorOn", "frames 20");
 		Assert.Equal (0.45f, Get<steeringWheelUILeft> ("redCar").GetClampedValue (), 3);
 		Assert.InRange (Obj ("redCar").transform.rotation.eulerAngles.y, 10, 90);
@@ -55,7 +55,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J03_ChooseACarByTapping () {
+	public void ChooseACarByTapping () {
 		Play ("load Level1", "frames 25");
 		Assert.True (Obj ("redCarSmoke").activeSelf && !Obj ("redCarLights").activeSelf && Obj ("blueCarLights").activeSelf);
 		Assert.True (Obj ("blueCarLight0").activeSelf);
@@ -70,7 +70,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J04_CameraFollows () {
+	public void CameraFollows () {
 		Play ("load Level1", "frames 1");
 		Assert.Equal (new Vector3 (0, 10, -8).ToString (), Obj ("camera").transform.position.ToString ());
 		Play ("tap blueCar", "frames 150");
@@ -80,7 +80,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J05_Crash () {
+	public void Crash () {
 		Play ("load Level1", "hit redCar wall", "frames 1");
 		Assert.Equal (2, Game.starsCollected);
 		Assert.Equal (1, Star ("star2"));
@@ -92,7 +92,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J06_Park () {
+	public void ParkACar () {
 		Play ("load Level1");
 		Park ("red");
 		carController car = Get<carController> ("redCar");
@@ -105,7 +105,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J07_WinALevel () {
+	public void WinALevel () {
 		Play ("load Level1");
 		Park ("red");
 		Park ("blue");
@@ -118,7 +118,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J08_LoseALevel () {
+	public void LoseALevel () {
 		Play ("load Level1", "click camera PlayerLose", "frames 1");
 		Assert.True (Obj ("loseText").activeSelf);
 		Assert.False (Get<carController> ("redCar").canUse);
@@ -129,7 +129,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J09_TimeLevel () {
+	public void TimeLevel () {
 		Play ("load Level2", "frames 1");
 		Text timer = Get<Text> ("timer");
 		Assert.Equal ("00:20", timer.text);
@@ -146,7 +146,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J10_Flashes () {
+	public void Flashes () {
 		Play ("load Level2", "enter redCar flash", "frames 1");
 		Assert.Equal (1, PlayerPrefs.GetInt ("flash"));
 		Assert.Equal (1, Sounds ("flashCollected"));
@@ -168,7 +168,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J11_BoxLevel () {
+	public void BoxLevel () {
 		Play ("load Level3");
 		for (int i = 0; i < 6; i++) {
 			Play ("enter box" + i + " boxZone");
@@ -182,7 +182,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J12_PauseAndResume () {
+	public void PauseAndResume () {
 		Play ("load Level2", "click camera Pause", "frames 1");
 		Assert.True (Obj ("pauseDialog").activeSelf && Obj ("MUSICMENU").activeSelf && !Obj ("MUSIC").activeSelf);
 		Assert.Equal (0, Get<Camera> ("camera").cullingMask);
@@ -200,7 +200,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J13_RestartAndMainMenu () {
+	public void RestartAndMainMenu () {
 		Play ("load Level1", "hit redCar wall", "click camera Restart", "frames 1");
 		Assert.Equal (3, Game.starsCollected);
 		Play ("click camera ToMainMenu", "frames 1");
@@ -210,7 +210,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J14_MenuWindows () {
+	public void MenuWindows () {
 		Play ("load Level1", "click camera OpenOptions", "frames 1");
 		Assert.Equal (new[] { true, false, false, false }, Game.menuWindows.Select (w => w.activeSelf));
 		Play ("click camera OpenLevelSelect", "frames 10");
@@ -221,7 +221,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J15_LevelPagesAndLoading () {
+	public void LevelPagesAndLoading () {
 		Play ("load Level1", "click camera NextLevels", "frames 1");
 		Assert.Equal (0, Game.levelsBarNumber);
 		PlayerPrefs.SetInt ("stars", 3);
@@ -236,7 +236,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J16_Handing () {
+	public void Handing () {
 		Play ("load Level1", "click camera changeHanding", "frames 1");
 		Assert.Equal (0, PlayerPrefs.GetInt ("leftHandSystem"));
 		Assert.True (Obj ("rightHandHUD").activeSelf && !Obj ("leftHandHUD").activeSelf);
@@ -249,7 +249,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J17_MusicButton () {
+	public void MusicButton () {
 		Play ("click musicButton Click", "frames 1");
 		Assert.Equal ("musicOn", Get<Image> ("musicButton").sprite.name);
 		Play ("load Level1", "frames 1");
@@ -261,7 +261,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J18_IntroSlides () {
+	public void IntroSlides () {
 		Play ("frames 1");
 		Assert.False (Obj ("prevButton").activeSelf);
 		Play ("click intro NextSlide", "frames 1");
@@ -275,7 +275,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J19_AdBanner () {
+	public void AdBanner () {
 		Assert.Contains ("banner loaded: True, shown: False", Host.Do ("print ADBanner"));
 		Play ("load Level1", "frames 1");
 		Assert.Contains ("shown: True", Host.Do ("print ADBanner"));
@@ -288,7 +288,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J20_MainMenuSettings () {
+	public void MainMenuSettings () {
 		Assert.Equal ("Level2", PlayerPrefs.GetString ("levelNames_2"));
 		Assert.Equal (6, PlayerPrefs.GetInt ("starsToOpenBlock2"));
 		Play ("load Level1", "quit");
@@ -296,7 +296,7 @@ public class JobTests {
 	}
 
 	[Fact]
-	public void J21_DebugKeysAndFps () {
+	public void DebugKeysAndFps () {
 		Play ("load Level1", "key RightAlt", "frames 1");
 		Assert.Equal (1, PlayerPrefs.GetInt ("stars"));
 		Assert.Equal ("fps: 50", Get<Text> ("fpsText").text);
