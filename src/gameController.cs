@@ -578,8 +578,7 @@ public class gameController : MonoBehaviour {
 			{
 				if(levelNames[i] == SceneManager.GetActiveScene().name && i < 30)
 				{
-					string _nextLevel = levelNames[i+1];
-					SceneManager.LoadScene(_nextLevel);
+					SceneManager.LoadScene(levelNames[i+1]);
 				}
 			}
 		}
